@@ -1,4 +1,5 @@
 using System.Web;
+using System.Web.Configuration;
 using System.Web.UI;
 using System.IO;
 using System.Text;
@@ -7,6 +8,19 @@ namespace Galnevel.Web.Route
 {
 	public class HttpHandlerFactory : BaseModuleRedirector, IHttpHandlerFactory
 	{
+		/// <summary>
+		/// Loads the router file named by the "router-path" app setting, mapped by the app's
+		/// server, unless a configuration is already cached.
+		/// </summary>
+		public override void Init (HttpApplication app)
+		{
+			base.Init (app);
+			if (Cfg.RouterConfiguration.GetConfig () == null) {
+				string path = WebConfigurationManager.AppSettings [Cfg.RouterKeys.cWebRouterPath];
+				new Cfg.RouterConfiguration ().Config (HttpContext.Current.Server.MapPath (path));
+			}
+		}
+
 		/// <summary>
 		/// Runs on every request from AuthorizeRequest. Rules are tried in file order and the first
 		/// regex rule that matches rewrites the path; later rules are not tried. Rules that name a
@@ -18,8 +32,7 @@ namespace Galnevel.Web.Route
 			sb.AppendFormat("开始匹配:{0}\r\n", requestedPath);
 			sb.AppendLine();
 
-			// GetConfig returns null until Config has cached an instance, so the configuration
-			// must be loaded before the first request.
+			// Init has loaded and cached the configuration.
 			Web.Route.Cfg.RouterRule[] list = Cfg.RouterConfiguration.GetConfig ().CurrentDomain.Rules;
 			sb.AppendFormat("可匹配:{0}\r\n", list.Length);
 			sb.AppendLine();

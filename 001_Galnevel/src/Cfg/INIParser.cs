@@ -64,17 +64,11 @@ namespace Galnevel.Cfg
             foreach (var line in lines)
             {
                 // is a section?
-                var m = Regex.Match(line, @"\[(?<section>[\w\W]*?)\]");
-                // Any line holding a bracketed span counts as a header, even a key whose value
-                // contains brackets.
+                var m = Regex.Match(line.Trim(), @"^\[(?<section>[\w\W]*?)\]$");
                 if (m.Success)
                 {
                     var secName = m.Groups["section"].Value.Trim();
-                    var s = new Section(secName);
-                    // Adding a section name that already exists throws, so a file with the same
-                    // header twice fails to parse, and a section fetched through GetSection before
-                    // parsing also collides here.
-                    sections.Add(secName, s);
+                    var s = GetSection(secName);
                     CurrentSection = s;
                     continue;
                 }
@@ -161,9 +155,8 @@ namespace Galnevel.Cfg
 
             foreach (var ident in section)
             {
-                // Values are written as read, so a CRLF from "\n" is not escaped back and splits
-                // the line on output.
-                sb.AppendFormat("{0} = {1}", ident.Name, ident.Value);
+                // A CRLF read from "\n" is written back as "\n".
+                sb.AppendFormat("{0} = {1}", ident.Name, ident.Value.Replace("\r\n", @"\n"));
                 sb.AppendLine();
 
                 foreach (var line in ident.AfterLines)

@@ -1,6 +1,5 @@
 using System;
 using System.Security.Permissions;
-using Galnevel.Logging;
 
 namespace Galnevel.Core
 {

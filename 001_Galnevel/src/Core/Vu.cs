@@ -216,12 +216,9 @@ namespace Galnevel.Core
                     case '-':
                     case '.': marked = true; break;
                     default:
-                        // The byte cast keeps only the low 8 bits. So some non-ASCII characters
-                        // fall into the 97 to 122 range and get shifted by 32 as well.
-                        byte itemByte = (byte)item;
-                        if (itemByte > 96 && itemByte < 123)
+                        if (item > 96 && item < 123)
                         {
-                            @new[offset] = (marked) ? (char)(itemByte - 32) : item;
+                            @new[offset] = (marked) ? (char)(item - 32) : item;
                         }
                         else
                         {

@@ -42,16 +42,15 @@ namespace Galnevel.Utils
             if (byteSequence.Length > stream.Length) return -1;
 
             byte[] buffer = new byte[byteSequence.Length];
-            using (BufferedStream br = new BufferedStream(stream, byteSequence.Length))
+            // Not disposed: that would close the caller's stream.
+            BufferedStream br = new BufferedStream(stream, byteSequence.Length);
+            int read;
+            while ((read = br.Read(buffer, 0, byteSequence.Length)) == byteSequence.Length)
             {
-                int read;
-                while ((read = br.Read(buffer, 0, byteSequence.Length)) == byteSequence.Length)
-                {
-                    if (byteSequence.SequenceEqual(buffer))
-                        return br.Position - byteSequence.Length;
-            
-                    br.Position -= byteSequence.Length - PadLeftSequence(buffer, byteSequence);
-                }
+                if (byteSequence.SequenceEqual(buffer))
+                    return br.Position - byteSequence.Length;
+
+                br.Position -= byteSequence.Length - PadLeftSequence(buffer, byteSequence);
             }
 
             return -1;

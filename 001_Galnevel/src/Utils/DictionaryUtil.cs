@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Galnevel.Utils
 {
@@ -12,7 +14,7 @@ namespace Galnevel.Utils
         public static TKey[] GetKeys<TKey, TValue>(Dictionary<TKey, TValue> dic, int startIndex)
         {
             TKey[] array = new TKey[dic.Count - startIndex];
-            dic.Keys.CopyTo(array, startIndex);
+            Array.Copy(dic.Keys.ToArray(), startIndex, array, 0, array.Length);
             return array;
         }
 
@@ -24,7 +26,7 @@ namespace Galnevel.Utils
         public static TValue[] GetValues<TKey, TValue>(Dictionary<TKey, TValue> dic, int startIndex)
         {
             TValue[] array = new TValue[dic.Count - startIndex];
-            dic.Values.CopyTo(array, startIndex);
+            Array.Copy(dic.Values.ToArray(), startIndex, array, 0, array.Length);
             return array;
         }
     }

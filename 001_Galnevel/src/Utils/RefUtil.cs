@@ -188,7 +188,7 @@ namespace Galnevel.Utils
         {
             Type t = target.GetType();
 
-            if ((member & ReflectMember.Field) == ReflectMember.Field)
+            if ((member & ReflectMember.Fields) == ReflectMember.Fields)
             {
                 FieldInfo fi =
                     t.GetField(memberName,
@@ -199,7 +199,7 @@ namespace Galnevel.Utils
                 }
             }
 
-            if ((member & ReflectMember.Property) == ReflectMember.Property)
+            if ((member & ReflectMember.Properties) == ReflectMember.Properties)
             {
                 PropertyInfo pi =
                     t.GetProperty(memberName,

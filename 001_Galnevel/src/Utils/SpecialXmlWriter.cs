@@ -15,13 +15,13 @@ namespace Galnevel.Utils
 		}
 
 		public SpecialXmlWriter(Stream sw, Encoding encoding,
-			System.Boolean includeStartDocument) : base(sw, null) 
+			System.Boolean includeStartDocument) : base(sw, encoding) 
 		{
 			this.m_includeStartDocument = includeStartDocument;
 		}
 		
 		public SpecialXmlWriter(string filePath, Encoding encoding,
-			System.Boolean includeStartDocument) : base(filePath, null) 
+			System.Boolean includeStartDocument) : base(filePath, encoding) 
 		{
 			this.m_includeStartDocument = includeStartDocument;
 		}

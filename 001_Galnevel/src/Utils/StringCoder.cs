@@ -54,7 +54,7 @@ namespace Galnevel.Utils
                 default:
                     return string.Format("=?{0}?B?{1}?=", encoder.BodyName, Convert.ToBase64String(encoder.GetBytes(src)));
                 case EncodeType.QuotedPrintable:
-                    return string.Format("=?{0}?Q?{1}?=", encoder.BodyName, QuotedPrintableEncoding.Encode(src));
+                    return string.Format("=?{0}?Q?{1}?=", encoder.BodyName, QuotedPrintableEncoding.Encode(src, encoder));
             }
         }
     }

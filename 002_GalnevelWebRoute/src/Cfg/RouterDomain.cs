@@ -125,7 +125,7 @@ namespace Galnevel.Web.Route.Cfg
 		/// </param>
 		public bool IsMatch(string hostname, string port){
 			foreach(string _bound in this.bound){
-				if(_bound.ToLower() == hostname.ToLower()){
+				if(_bound == "*" || _bound.ToLower() == hostname.ToLower()){
 					if(this.port.Contains("*")) return true;
 					foreach(string _port in this.port){
 						if(_port.ToLower()==port.ToLower()){
