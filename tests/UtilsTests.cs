@@ -21,7 +21,7 @@ namespace Galnevel.Tests
     {
         [Description("the answer")] public static int Answer = 42;
         public static string Greeting = "hi";
-        private static int hidden = 7;
+        private const int hidden = 7;
 
         public int Count;
         public string Name { get; set; }
