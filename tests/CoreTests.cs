@@ -55,10 +55,18 @@ namespace Galnevel.Tests
         }
 
         [Fact]
+        public void PhoneFormatTakesAreaCodeInBracketsOrWithDash()
+        {
+            Assert.Matches(Regexes.PhoneFormat, "(010)12345678");
+            Assert.Matches(Regexes.PhoneFormat, "0571-1234567");
+            Assert.DoesNotMatch(Regexes.PhoneFormat, "010)12345678");
+        }
+
+        [Fact]
         public void SerialGenHonoursPrefixAndLength()
         {
             var first = SerialGen.Generate("SN", 6);
-            Assert.Matches("^SN[a-zA-Z]{6}$", first);
+            Assert.Matches("^SN[a-zA-Z][a-zA-Z0-9]{5}$", first);
             Assert.NotEqual(first, SerialGen.Generate("SN", 6));
             Assert.Equal(8, SerialGen.Generate().Length);
             Assert.Throws<ArgumentOutOfRangeException>(() => SerialGen.Generate("SN", 0));

@@ -17,7 +17,7 @@ namespace Galnevel.Tests
                 written += items[i].Render(output, isMultipart, i > 0);
             }
             Assert.Equal(output.Length, written);
-            return Encoding.ASCII.GetString(output.ToArray());
+            return Encoding.UTF8.GetString(output.ToArray());
         }
 
         [Fact]
@@ -30,9 +30,9 @@ namespace Galnevel.Tests
         public void ItemsRenderMultipartSections()
         {
             Assert.Equal(
-                "\r\n--bnd\r\nContent-Disposition: form-data; name=\"a\";\r\n\r\nv" +
-                "\r\n--bnd\r\nContent-Disposition: form-data; name=\"b\";\r\n\r\nw",
-                Render(true, new TextItem("a", "v"), new NameValueItem("b", "w")));
+                "\r\n--bnd\r\nContent-Disposition: form-data; name=\"a\";\r\n\r\n1 2" +
+                "\r\n--bnd\r\nContent-Disposition: form-data; name=\"b\";\r\n\r\nx&é",
+                Render(true, new TextItem("a", "1 2"), new NameValueItem("b", "x&é")));
         }
 
         [Fact]

@@ -11,9 +11,11 @@ namespace Galnevel.Tests
         private const string Xml = @"<?xml version=""1.0"" encoding=""utf-8"" ?>
 <galnevel.web>
   <router-config>
+    <!-- shop first -->
     <property name=""max"">5</property>
     <domain name=""shop"" bound=""shop.example;www.shop.example"" port=""80"">
       <rule regex=""~/p/(\d+)"" target=""~/p.aspx?id=$1"" replacement=""a b,c d"" trim=""/"" />
+      <!-- validator rule -->
       <rule regex=""~/v/.*"" validator=""Example.EchoValidator,Example"" />
     </domain>
     <domain name=""shop-any-port"" bound=""shop.example"" />
@@ -51,6 +53,10 @@ namespace Galnevel.Tests
             Assert.Equal("d", shop.Rules[0].Replacement["c"]);
             Assert.True(shop.Rules[0].IsRegexValidator);
             Assert.False(shop.Rules[1].IsRegexValidator);
+
+            var domain = new RouterDomain();
+            domain.ReadXml(XmlReader.Create(new StringReader(Xml)));
+            Assert.Equal(new[] { "shop", "shop" }, domain.Rules.Select(r => r.Host));
         }
 
         [Fact]

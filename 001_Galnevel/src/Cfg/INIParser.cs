@@ -119,9 +119,8 @@ namespace Galnevel.Cfg
 
         public void Save(Stream stream)
         {
-            // Encoding.Default is the machine's ANSI code page, so files move badly between
-            // systems with different settings.
-            var bytes = Encoding.Default.GetBytes(this.ToString());
+            // UTF-8, as Parse reads it.
+            var bytes = Encoding.UTF8.GetBytes(this.ToString());
             stream.Write(bytes, 0, bytes.Length);
         }
 

@@ -5,7 +5,7 @@ using System.Runtime.CompilerServices;
 namespace Galnevel.Core
 {
     /// <summary>
-    /// A string-keyed store. Only Store is synchronized, so reads can run alongside writes.
+    /// A string-keyed store. Store and Fetch are synchronized, so reads never run alongside writes.
     /// </summary>
     public class ObjectStorage<T>
     {
@@ -44,6 +44,7 @@ namespace Galnevel.Core
         /// <summary>
         /// Stores the default on a miss, so later plain Fetch calls return it.
         /// </summary>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public T Fetch(string key,T defualt)
         {
             try
@@ -62,6 +63,7 @@ namespace Galnevel.Core
         /// A miss returns default(T). When AutoCreate is set it instead stores a new instance,
         /// which T must be able to create through a parameterless constructor.
         /// </summary>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public T Fetch(string key)
         {
             try

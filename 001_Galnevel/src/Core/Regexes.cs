@@ -14,8 +14,8 @@ namespace Galnevel.Core
         public const String MinLenNumeric = @"^\d{{n},}$";
         public const String LimitedNumeric = @"^\d{{m},{n}}$";
         public const String StartWithNumeric = @"^(0|[1-9][0-9]*)$";
-        public const String UDoubleDecimalDigits = @"^[0-9]+(.[0-9]{2})?$";
-        public const String ULimitedDecimalDigits = @"^[0-9]+(.[0-9]{1,3})?$";
+        public const String UDoubleDecimalDigits = @"^[0-9]+(\.[0-9]{2})?$";
+        public const String ULimitedDecimalDigits = @"^[0-9]+(\.[0-9]{1,3})?$";
         public const String NonzeroUInteger = @"^\+?[1-9][0-9]*$";
         public const String NonzeroLInteger = @"^\-?[1-9][0-9]*$";
         public const String LimitedCharset = "^.{{n}}$";
@@ -31,8 +31,8 @@ namespace Galnevel.Core
         public const String Email = @"^\w+([-+.]\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*$";
         public const String InernetUrl = @"^http://([\w-]+\.)+[\w-]+(/[\w-./?%&=]*)?$";
         public const String CaptureImageSrc = @"(http(s)?\:\/\/)?(www\.)?(\w+\:\d+)?(\/\w+)+\.(png|gif|jpg|bmp|jpeg)";
-        public const String PhoneFormat = @"^(\(\d{3,4}-)|\d{3.4}-)?\d{7,8}$";
-        public const String Identity = @"^\d{15}|\d{18}$";
+        public const String PhoneFormat = @"^(\(\d{3,4}\)|\d{3,4}-)?\d{7,8}$";
+        public const String Identity = @"^(\d{15}|\d{18})$";
 
         public static string StripHTML(string HTML)
         {

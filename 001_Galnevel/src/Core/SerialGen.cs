@@ -22,7 +22,10 @@ namespace Galnevel.Core
 
         public static string Generate(int len, bool ignore)
         { 
-            return Generate(string.Empty,len);
+            lock (lockobj)
+            {
+                return UniqueSerial(string.Empty, len, ignore);
+            }
         }
 
         public static string Generate(string strPrefix,int len)
@@ -59,7 +62,7 @@ namespace Galnevel.Core
             s += c1[NextIndex(c1.Length)];
             for (int i = 0; i < len - 1; i++)
             {
-                s += c1[NextIndex(c1.Length)];
+                s += c2[NextIndex(c2.Length)];
             }
             if (LastSerial.Equals(s)) s = UniqueSerial(strPrfix, len, ignoreCase);
             else LastSerial = s;

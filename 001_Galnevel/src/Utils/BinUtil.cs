@@ -113,20 +113,18 @@ namespace Galnevel.Utils
         public static Image StringToImage(string imgContent)
         {
             Image img = null;
-            using (MemoryStream sw = new MemoryStream(StringToBytes(imgContent)))
-            {
-                img = Image.FromStream(sw);
-            }
+            // Not disposed: the image reads from its stream for as long as it lives.
+            MemoryStream sw = new MemoryStream(StringToBytes(imgContent));
+            img = Image.FromStream(sw);
             return img;
         }
 
         public static Image BytesToImage(byte[] bytes)
         {
             Image img = null;
-            using (MemoryStream sw = new MemoryStream(bytes))
-            {
-                img = Image.FromStream(sw);
-            }
+            // Not disposed: the image reads from its stream for as long as it lives.
+            MemoryStream sw = new MemoryStream(bytes);
+            img = Image.FromStream(sw);
             return img;
         }
 

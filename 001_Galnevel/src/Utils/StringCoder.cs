@@ -19,7 +19,7 @@ namespace Galnevel.Utils
         /// <returns></returns>
         public static string DecodeSerial(string src)
         {
-            Regex reg = new Regex(@"=\?(?<encoder>[^\?]*)\?(?<type>[A-Z])\?(?<content>[^\?]*)\?=");
+            Regex reg = new Regex(@"=\?(?<encoder>[^\?]*)\?(?<type>[A-Za-z])\?(?<content>[^\?]*)\?=");
             if (reg.IsMatch(src))
             {
                 Match match = reg.Match(src);

@@ -219,10 +219,9 @@ namespace Galnevel.Web.Route.Cfg
 
 					XmlElement routerconfig = doc.DocumentElement;
 
-					// Only "domain" and "property" children are read; other element names are
-					// ignored. The foreach casts every child to XmlElement, so text content
-					// directly under router-config would fail the cast.
-					foreach (XmlElement element in routerconfig.ChildNodes) {
+					// Only "domain" and "property" children are read; other element names, comments
+					// and text are ignored.
+					foreach (XmlElement element in routerconfig.SelectNodes ("*")) {
 						if (element.Name.ToLower () != "domain") {
 							if (element.Name.ToLower () != RouterConfiguration.cProperty) {
 								continue;
@@ -241,7 +240,7 @@ namespace Galnevel.Web.Route.Cfg
 							element.GetAttribute(RouterDomain.cRouterDomainPort)
 						);
 						
-						foreach (XmlElement ruleelement in element.ChildNodes) {
+						foreach (XmlElement ruleelement in element.SelectNodes ("*")) {
 							if (ruleelement.Name.ToLower () == RouterRule.cRouterRule) {
 								RouterRule rule = new RouterRule (
 										ruleelement.GetAttribute (RouterRule.cRuleRegex),

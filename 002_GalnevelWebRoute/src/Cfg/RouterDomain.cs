@@ -167,7 +167,7 @@ namespace Galnevel.Web.Route.Cfg
 					Name = domain.GetAttribute(cRouterDomainName);
 					Bound = domain.GetAttribute(cRouterDomainBound);
 					Port = domain.GetAttribute(cRouterDomainPort);
-					foreach (XmlElement element in domain.ChildNodes) {
+					foreach (XmlElement element in domain.SelectNodes ("*")) {
 						if (element.Name.ToLower () == RouterRule.cRouterRule) {
 							RouterRule rule = new RouterRule (
 								element.GetAttribute (RouterRule.cRuleRegex),

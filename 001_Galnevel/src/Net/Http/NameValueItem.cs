@@ -59,8 +59,8 @@ namespace Galnevel.Net.Http
             else
                 format = ((bool)options ? "&" : "") + "{0}={1}";
 
-            string data = string.Format(format, this.name, HttpUtility.UrlEncode(this.value));
-            byte[] bytes = Encoding.ASCII.GetBytes(data);
+            string data = string.Format(format, this.name, isMultipart ? this.value : HttpUtility.UrlEncode(this.value));
+            byte[] bytes = (isMultipart ? Encoding.UTF8 : Encoding.ASCII).GetBytes(data);
             output.Write(bytes, 0, bytes.Length);
             return bytes.Length;
         }

@@ -61,10 +61,11 @@ namespace Galnevel.Net.Http
             else
                 format = ((bool)options?"&":"")+"{0}={1}";
 
-            string data = string.Format(format, this.name, HttpUtility.UrlEncode(this.value));
-            // ASCII is enough because the value is URL-encoded. The name is not encoded, so
-            // non-ASCII characters in it become '?'.
-            byte[] bytes = Encoding.ASCII.GetBytes(data);
+            string data = string.Format(format, this.name, isMultipart ? this.value : HttpUtility.UrlEncode(this.value));
+            // A multipart section carries the value as it is, in UTF-8. Otherwise ASCII is enough
+            // because the value is URL-encoded; the name is not encoded, so non-ASCII characters
+            // in it become '?'.
+            byte[] bytes = (isMultipart ? Encoding.UTF8 : Encoding.ASCII).GetBytes(data);
             output.Write(bytes, 0, bytes.Length);
             return bytes.Length;
         }
