@@ -5,7 +5,7 @@ namespace Galnevel.Core
 {
     public class EIException : Exception
     {
-        #region doneCons.
+        #region Constructors
 
         public EIException() 
             : base()

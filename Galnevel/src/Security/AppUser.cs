@@ -93,7 +93,7 @@ namespace Galnevel.Security
 
         public IList<long> FeatureIDList { get; private set; }
 
-        #region doneIPrincipal.
+        #region IPrincipal 成员
         private IIdentity identifier;
         private ISecurityProvider securityProvider;
 
