@@ -33,11 +33,11 @@ namespace Galnevel.Web.Route
 			sb.AppendLine();
 
 			// Init has loaded and cached the configuration.
-			Web.Route.Cfg.RouterRule[] list = Cfg.RouterConfiguration.GetConfig ().CurrentDomain.Rules;
+			Cfg.RouterRule[] list = Cfg.RouterConfiguration.GetConfig ().CurrentDomain.Rules;
 			sb.AppendFormat("可匹配:{0}\r\n", list.Length);
 			sb.AppendLine();
 			
-			foreach (Web.Route.Cfg.RouterRule rule in list) {
+			foreach (Cfg.RouterRule rule in list) {
 				RuleValidator validator = RuleValidator.Create(rule);
 				if(rule.IsRegexValidator){
 					if(validator.Match(requestedPath)){
@@ -68,9 +68,9 @@ namespace Galnevel.Web.Route
 			string fileUrl = url;
 			string filePath = pathTranslated;
 
-			Web.Route.Cfg.RouterRule[] list = Cfg.RouterConfiguration.GetConfig ().CurrentDomain.Rules;
+			Cfg.RouterRule[] list = Cfg.RouterConfiguration.GetConfig ().CurrentDomain.Rules;
 
-			foreach (Web.Route.Cfg.RouterRule rule in list) {
+			foreach (Cfg.RouterRule rule in list) {
 				RuleValidator validator = RuleValidator.Create(rule);
 
 				if(validator.Match(url)){

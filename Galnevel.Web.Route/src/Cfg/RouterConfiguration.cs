@@ -223,7 +223,7 @@ namespace Galnevel.Web.Route.Cfg
 					// and text are ignored.
 					foreach (XmlElement element in routerconfig.SelectNodes ("*")) {
 						if (element.Name.ToLower () != "domain") {
-							if (element.Name.ToLower () != RouterConfiguration.cProperty) {
+							if (element.Name.ToLower () != cProperty) {
 								continue;
 							}
 							// A property element without a name attribute makes Attributes["name"]
@@ -305,8 +305,7 @@ namespace Galnevel.Web.Route.Cfg
 			XmlWriter xmlTextWriter = XmlWriter.Create (stringBuilder, settings);
 			WriteXml (xmlTextWriter);
 			xmlTextWriter.Close ();
-			string xml = stringBuilder.ToString ();
-			return xml;
+			return stringBuilder.ToString ();
 		}
 		#endregion
 		

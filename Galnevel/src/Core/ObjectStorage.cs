@@ -72,7 +72,7 @@ namespace Galnevel.Core
             }
             catch
             {
-                if (_AutoCreate==true)
+                if (_AutoCreate)
                 {
                     T o = Activator.CreateInstance<T>();
                     this.Store(key, o);

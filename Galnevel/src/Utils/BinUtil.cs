@@ -44,8 +44,7 @@ namespace Galnevel.Utils
             byte[] buffer = new byte[byteSequence.Length];
             // Not disposed: that would close the caller's stream.
             BufferedStream br = new BufferedStream(stream, byteSequence.Length);
-            int read;
-            while ((read = br.Read(buffer, 0, byteSequence.Length)) == byteSequence.Length)
+            while (br.Read(buffer, 0, byteSequence.Length) == byteSequence.Length)
             {
                 if (byteSequence.SequenceEqual(buffer))
                     return br.Position - byteSequence.Length;
@@ -112,20 +111,14 @@ namespace Galnevel.Utils
 
         public static Image StringToImage(string imgContent)
         {
-            Image img = null;
             // Not disposed: the image reads from its stream for as long as it lives.
-            MemoryStream sw = new MemoryStream(StringToBytes(imgContent));
-            img = Image.FromStream(sw);
-            return img;
+            return Image.FromStream(new MemoryStream(StringToBytes(imgContent)));
         }
 
         public static Image BytesToImage(byte[] bytes)
         {
-            Image img = null;
             // Not disposed: the image reads from its stream for as long as it lives.
-            MemoryStream sw = new MemoryStream(bytes);
-            img = Image.FromStream(sw);
-            return img;
+            return Image.FromStream(new MemoryStream(bytes));
         }
 
         /// <summary>
@@ -211,14 +204,12 @@ namespace Galnevel.Utils
         /// <returns></returns>
         public static string ObjectToString(object obj)
         {
-            string result = string.Empty;
             using (MemoryStream ms = new MemoryStream())
             {
                 BinaryFormatter bf = new BinaryFormatter();
                 bf.Serialize(ms, obj);
-                result = StreamToString(ms);
+                return StreamToString(ms);
             }
-            return result;
         }
 
         /// <summary>
@@ -228,20 +219,16 @@ namespace Galnevel.Utils
         /// <returns></returns>
         public static T StringToObject<T>(string s)
         {
-            T t = default(T);
-            t = (T)StringToObject(s);
-            return t;
+            return (T)StringToObject(s);
         }
 
         public static object StringToObject(string s)
         {
-            object t = null;
             using (MemoryStream ms = new MemoryStream(StringToBytes(s)))
             {
                 BinaryFormatter bf = new BinaryFormatter();
-                t = bf.Deserialize(ms);
+                return bf.Deserialize(ms);
             }
-            return t;
         }
 
         /// <summary>

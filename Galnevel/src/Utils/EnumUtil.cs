@@ -38,9 +38,7 @@ namespace Galnevel.Utils
                     }
                     else
                     {
-                        T att = attrs[0] as T;
-
-                        ret.Add(field.Name, att);
+                        ret.Add(field.Name, attrs[0] as T);
                     }
                 }
             }
@@ -59,8 +57,7 @@ namespace Galnevel.Utils
                 object[] attrs = field.GetCustomAttributes(attType, true);
                 if (attrs != null && attrs.Length > 0)
                 {
-                    T att = attrs[0] as T;
-                    ret.Add(fieldName, att);
+                    ret.Add(fieldName, attrs[0] as T);
                 }
             }
             return ret;
@@ -76,18 +73,17 @@ namespace Galnevel.Utils
             Type attType = typeof(T);
             Type t = arg.GetType();
 
-            string temp = Enum.GetName(t, arg);
+            string name = Enum.GetName(t, arg);
             string[] fields = Enum.GetNames(t);
             foreach (string fieldName in fields)
             {
-                if (fieldName != temp) continue;
+                if (fieldName != name) continue;
                 FieldInfo field = t.GetField(fieldName, BindingFlags.Public |
                     BindingFlags.Instance | BindingFlags.Static);
                 object[] attrs = field.GetCustomAttributes(attType, true);
                 if (attrs != null && attrs.Length > 0)
                 {
-                    KeyValuePair<string, T> item = new KeyValuePair<string, T>(fieldName, attrs[0] as T);
-                    return item;
+                    return new KeyValuePair<string, T>(fieldName, attrs[0] as T);
                 }
             }
             return new KeyValuePair<string, T>(string.Empty, default(T));
@@ -112,8 +108,7 @@ namespace Galnevel.Utils
                     }
                     else
                     {
-                        T att = attrs[0] as T;
-                        ret.Add(fieldName, att);
+                        ret.Add(fieldName, attrs[0] as T);
                     }
                 }
             }

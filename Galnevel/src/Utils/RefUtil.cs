@@ -34,14 +34,11 @@ namespace Galnevel.Utils
             try
             {
 
-                object myobj = type.InvokeMember(null, BindingFlags.Public | BindingFlags.NonPublic //调用公有非公有方法
+                return type.InvokeMember(null, BindingFlags.Public | BindingFlags.NonPublic //调用公有非公有方法
                    | BindingFlags.Instance | BindingFlags.CreateInstance, null, null, args);
-                return myobj;
             }
             catch (TargetInvocationException ex)
             {
-                var m=ex.GetBaseException();
-                if (m != null) { m.GetBaseException(); }
                 throw ex;
             }
         }
@@ -74,15 +71,12 @@ namespace Galnevel.Utils
                 object myobj = type.InvokeMember(null, BindingFlags.Public | BindingFlags.NonPublic //调用公有非公有方法
                    | BindingFlags.Instance | BindingFlags.CreateInstance, null, null, null);// 调用类的默认不带参数构造函数创建实例
 
-                object re = type.InvokeMember
+                return type.InvokeMember
                     (method, BindingFlags.Public | BindingFlags.InvokeMethod
                     | BindingFlags.Instance , null, myobj, args);//传递实例对象以调用其方法
-                return re;
             }
             catch (TargetInvocationException ex)
             {
-                var m = ex.GetBaseException();
-                if (m != null) { m.GetBaseException(); }
                 throw ex;
             }
         }
@@ -98,15 +92,12 @@ namespace Galnevel.Utils
             try
             {
 
-                object re = type.InvokeMember(method, 
+                return type.InvokeMember(method, 
                     BindingFlags.Public | BindingFlags.InvokeMethod
                     | BindingFlags.Instance, null, obj,args );//传递实例对象以调用其方法
-                return re;
             }
             catch (TargetInvocationException ex)
             {
-                var m = ex.GetBaseException();
-                if (m != null) { m.GetBaseException(); }
                 throw ex;
             }
         }
@@ -117,9 +108,8 @@ namespace Galnevel.Utils
         /// </summary>
         public  static object  GetStaticField(Type type,string filed) 
         {
-            object re= type.GetField(filed, BindingFlags.NonPublic 
-                | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static).GetValue(null);
-            return re.ToString();
+            return type.GetField(filed, BindingFlags.NonPublic 
+                | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static).GetValue(null).ToString();
         }
 
         /// <summary>
@@ -127,7 +117,7 @@ namespace Galnevel.Utils
         /// </summary>
         public static string ExecuteAssemblyFileName
         {
-            get { return IOUtil.GetFileName(System.Reflection.Assembly.GetCallingAssembly().Location).ToLower(); }
+            get { return IOUtil.GetFileName(Assembly.GetCallingAssembly().Location).ToLower(); }
         }
 
         /// <summary>
@@ -135,7 +125,7 @@ namespace Galnevel.Utils
         /// </summary>
         public static string ExecuteAssemblyFullName
         {
-            get { return System.Reflection.Assembly.GetCallingAssembly().FullName; }
+            get { return Assembly.GetCallingAssembly().FullName; }
         }
 
         //这是一个可以调用对象中私有方法的方法。  
@@ -144,14 +134,11 @@ namespace Galnevel.Utils
             try
             {
                 Type type = obj.GetType();
-                object re = type.InvokeMember(method, BindingFlags.Instance | BindingFlags.NonPublic, null,
+                return type.InvokeMember(method, BindingFlags.Instance | BindingFlags.NonPublic, null,
                     obj, args);  //传递实例对象以调用其方法
-                return re;
             }
             catch (TargetInvocationException ex)
             {
-                var m = ex.GetBaseException();
-                if (m != null) { m.GetBaseException(); }
                 throw ex;
             }
         }
@@ -216,7 +203,7 @@ namespace Galnevel.Utils
         /// </summary>
         public static Dictionary<string, T> FieldsRestrictTo<T>(Type t) where T : Attribute
         {
-            return Galnevel.Core.Vu.ToDic<string,object,string,T>(FieldsRestrictTo<T>(t, false));
+            return Vu.ToDic<string,object,string,T>(FieldsRestrictTo<T>(t, false));
         }
 
         /// <summary>
@@ -228,13 +215,9 @@ namespace Galnevel.Utils
             Type r = typeof(T);
             Dictionary<string, object> d = new Dictionary<string, object>();
 
-            FieldInfo field;
-            object[] attribs;
-            T value;
-            foreach (var item in t.GetFields(BindingFlags.Static | BindingFlags.Public))
+            foreach (FieldInfo field in t.GetFields(BindingFlags.Static | BindingFlags.Public))
             {
-                field = item;
-                attribs = field.GetCustomAttributes(r, true);
+                object[] attribs = field.GetCustomAttributes(r, true);
                 if (attribs != null && attribs.Length > 0)
                 {
                     if (returnValueInstead)
@@ -243,8 +226,7 @@ namespace Galnevel.Utils
                     }
                     else
                     {
-                        value = attribs[0] as T;
-                        d.Add(field.Name, value);
+                        d.Add(field.Name, attribs[0] as T);
                     }
                 }
             }
@@ -275,17 +257,13 @@ namespace Galnevel.Utils
             Dictionary<string, T> d = new Dictionary<string, T>();
 
             Type r = typeof(T);
-            FieldInfo field;
-            object[] attribs;
-            T value;
             foreach (var item in Enum.GetNames(t))
             {
-                field = t.GetField(item, BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static);
-                attribs = field.GetCustomAttributes(r, true);
+                FieldInfo field = t.GetField(item, BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static);
+                object[] attribs = field.GetCustomAttributes(r, true);
                 if (attribs != null && attribs.Length > 0)
                 {
-                    value = attribs[0] as T;
-                    d.Add(item, value);
+                    d.Add(item, attribs[0] as T);
                 }
             }
             return d;
@@ -296,13 +274,10 @@ namespace Galnevel.Utils
             Dictionary<string, object> d = new Dictionary<string, object>();
 
             Type r = typeof(T);
-            FieldInfo field;
-            object[] attribs;
-            T value;
             foreach (var item in Enum.GetNames(t))
             {
-                field = t.GetField(item, BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static);
-                attribs = field.GetCustomAttributes(r, true);
+                FieldInfo field = t.GetField(item, BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static);
+                object[] attribs = field.GetCustomAttributes(r, true);
                 if (attribs != null && attribs.Length > 0)
                 {
                     if (returnValueInstead)
@@ -311,8 +286,7 @@ namespace Galnevel.Utils
                     }
                     else
                     {
-                        value = attribs[0] as T;
-                        d.Add(item, value);
+                        d.Add(item, attribs[0] as T);
                     }
                 }
             }

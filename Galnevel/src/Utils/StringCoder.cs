@@ -22,7 +22,6 @@ namespace Galnevel.Utils
             Regex reg = new Regex(@"=\?(?<encoder>[^\?]*)\?(?<type>[A-Za-z])\?(?<content>[^\?]*)\?=");
             if (reg.IsMatch(src))
             {
-                Match match = reg.Match(src);
                 return reg.Replace(src,new MatchEvaluator(ProcessReplace));
             }
             return src;
