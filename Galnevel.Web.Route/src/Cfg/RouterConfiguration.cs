@@ -222,7 +222,7 @@ namespace Galnevel.Web.Route.Cfg
 					// Only "domain" and "property" children are read; other element names, comments
 					// and text are ignored.
 					foreach (XmlElement element in routerconfig.SelectNodes ("*")) {
-						if (element.Name.ToLower () != "domain") {
+						if (element.Name.ToLower () != RouterDomain.cRouterDomain) {
 							if (element.Name.ToLower () != cProperty) {
 								continue;
 							}

@@ -144,7 +144,7 @@ namespace Galnevel.Core
         public static bool IsNaN(string src, bool exceptEmpty)
         {
             if (exceptEmpty && string.IsNullOrEmpty(src)) return false;
-            return System.Text.RegularExpressions.Regex.IsMatch(src, "^[0-9]*$");
+            return System.Text.RegularExpressions.Regex.IsMatch(src, Regexes.Numeric);
         }
 
         public static bool Is(string src, string regex)
@@ -154,7 +154,7 @@ namespace Galnevel.Core
 
         public static bool CharsWithNumeric(string src)
         {
-            return System.Text.RegularExpressions.Regex.IsMatch(src, "^[A-Za-z0-9]+$");
+            return System.Text.RegularExpressions.Regex.IsMatch(src, Regexes.CharsWithNumeric);
         }
 
         public static bool ContainsChineseWords(string src)
@@ -166,7 +166,7 @@ namespace Galnevel.Core
         {
             if (exceptEmpty && string.IsNullOrEmpty(src)) return false;
             // Matches any character in the CJK Unified Ideographs range U+4E00 to U+9FA5.
-            return System.Text.RegularExpressions.Regex.IsMatch(src, "[\u4e00-\u9fa5]+");
+            return System.Text.RegularExpressions.Regex.IsMatch(src, Regexes.ContainsChineseWords);
         }
 
         public static string FormatMailAddress(string diplayname, string address)

@@ -125,7 +125,7 @@ namespace Galnevel.Security
             AppUserState state = securityProvider.GetUserState(UserID);
             // A state of zero or FeatureChanged reloads the features, then clears those flags in
             // the provider.
-            if ((state == 0) || ((state & AppUserState.FeatureChanged) == AppUserState.FeatureChanged))
+            if ((state == AppUserState.UnKnow) || ((state & AppUserState.FeatureChanged) == AppUserState.FeatureChanged))
             {
                 this.FeatureIDList = securityProvider.GetFeatures(UserID);
                 securityProvider.MinusUserSate(UserID, AppUserState.Normal| AppUserState.FeatureChanged);
