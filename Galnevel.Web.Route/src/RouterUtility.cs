@@ -13,8 +13,8 @@ namespace Galnevel.Web.Route
 		/// </summary>
 		internal static void RewriteUrl (HttpContext context, string sendToUrl, string subPath)
 		{
-			string filePath, tempQueryString;
-			RewriteUrl(context, sendToUrl, subPath, out tempQueryString, out filePath);
+			string sendToUrlLessQString, filePath;
+			RewriteUrl(context, sendToUrl, subPath, out sendToUrlLessQString, out filePath);
 		}
 
 		/// <summary>

@@ -36,7 +36,7 @@ namespace Galnevel.Core
 
         public static string StripHTML(string HTML)
         {
-            string[] ress = new string[] 
+            string[] patterns = new string[] 
             {
                 ClearScriptTag,
                 @"<(\/\s*)?!?((\w+:)?\w+)(\w+(\s*=?\s*(([""'])(\\[""'tbnr]|[^\7])*?\7|\w+)|.{0})|\s)*?(\/\s*)?>",
@@ -55,12 +55,12 @@ namespace Galnevel.Core
                 @"<!--.*\n"
             };
 
-            string[] tims = new string[] { "", "", "", "\"", "&", "<", ">", " ", "¡", "¢", "£", "©", "", "\r\n", "" };
+            string[] replacements = new string[] { "", "", "", "\"", "&", "<", ">", " ", "¡", "¢", "£", "©", "", "\r\n", "" };
 
             string Htmlstr = HTML;
-            for (int i = 0; i < ress.Length; i++)
+            for (int i = 0; i < patterns.Length; i++)
             {
-                Htmlstr = new Regex(ress[i], RegexOptions.IgnoreCase | RegexOptions.Multiline).Replace(Htmlstr, tims[i]);
+                Htmlstr = new Regex(patterns[i], RegexOptions.IgnoreCase | RegexOptions.Multiline).Replace(Htmlstr, replacements[i]);
             }
 
             return (Htmlstr);

@@ -118,12 +118,12 @@ namespace Galnevel.Utils
         public static Dictionary<string, T> GetEnumFields<T>(Type t)
         {
             Array array = Enum.GetValues(t);
-            Dictionary<string, T> wts = new Dictionary<string, T>();
+            Dictionary<string, T> ret = new Dictionary<string, T>();
             foreach (object o in array)
             {
-                wts.Add(Enum.GetName(t, o), Vu.To<T>(o));
+                ret.Add(Enum.GetName(t, o), Vu.To<T>(o));
             }
-            return wts;
+            return ret;
         }
     }
 }
